@@ -93,6 +93,7 @@ namespace TimberMan
             Bitmap img = (Bitmap)Image.FromFile("Resources/tronc.jpg");
 
             this.jeu.gr.DrawImage(img, 148, 0, 100, 500);
+            img.Dispose();
         }
     }
 }

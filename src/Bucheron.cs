@@ -35,7 +35,7 @@ namespace TimberMan
 
         public void Couper(int pCote)
         {
-            // Set before the branch collision check, which compares branches against this side.
+            // The side the chop pose is drawn on; Jeu.Couper sets it before the branch check too.
             this.cote = pCote;
             this.TracerCoupe();
         }

@@ -31,9 +31,11 @@ namespace TimberMan
             this.nbCoups++;
             this.l.Text = this.nbCoups.ToString();
             // Moves the woodcutter first so the branch check in Arbre.Couper uses the new side.
-            this.buch.Couper(pCote);
+            this.buch.cote = pCote;
 
             this.ar.Couper(pCote);
+            // Chops after Arbre.Couper, whose Refresh would paint the standing pose over this one.
+            this.buch.Couper(pCote);
         }
 
         public void Start()

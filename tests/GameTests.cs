@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -105,6 +106,14 @@ namespace TimberMan.Tests
             this.form.NewGame();
             this.form.Press(Keys.Q);
             Assert.Equal(0, this.form.Jeu.buch.cote);
+            // The chop pose, 100 wide from x=80 and y=433, stays on screen past the 67 wide standing one.
+            using (var pose = new Bitmap("Resources/timber-gc.png"))
+            using (var shot = new Bitmap(1, 1))
+            using (var g = Graphics.FromImage(shot))
+            {
+                g.CopyFromScreen(this.form.Get<Panel>("panel1").PointToScreen(new Point(170, 480)), Point.Empty, new Size(1, 1));
+                Assert.Equal(pose.GetPixel(90, 47).ToArgb(), shot.GetPixel(0, 0).ToArgb());
+            }
             Assert.True(this.form.Get<Timer>("timerProgressbar").Enabled);
             var before = this.form.Jeu.ar.qBranche.Select(b => b.position).ToList();
 
