@@ -24,11 +24,11 @@ namespace TimberMan
 
         public void Tracer()
         {
-            SolidBrush noir = new SolidBrush(System.Drawing.Color.Peru);
+            SolidBrush marron = new SolidBrush(System.Drawing.Color.Peru);
             // Side 0 gives x=48 and side 1 x=248, either edge of the trunk at 148..248; rows are
             // 30 px apart.
-            gr.FillRectangle(noir, (this.cote * 200) + 48, 30 * position, 100, 25);
-            noir.Dispose();
+            gr.FillRectangle(marron, (this.cote * 200) + 48, 30 * position, 100, 25);
+            marron.Dispose();
         }
     }
 }
